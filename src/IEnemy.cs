@@ -1,0 +1,7 @@
+/// <summary>
+/// Told by BulletTaker when the enemy it sits beside dies.
+/// </summary>
+public interface IEnemy
+{
+    void died();
+}
