@@ -574,7 +574,7 @@ namespace UnityEngine
             sceneLoaded?.Invoke(name);
         }
 
-        internal static MethodInfo find(Type type, string name)
+        public static MethodInfo find(Type type, string name)
         {
             if (methods.TryGetValue((type, name), out MethodInfo cached)) return cached;
             MethodInfo found = null;

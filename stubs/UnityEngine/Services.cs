@@ -33,29 +33,22 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The host sets the mouse position and presses keys; a press reads as down for one frame.
+    /// The host sets the mouse position and presses keys; a press reads as down during the next frame.
     /// </summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; set; }
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 
-        public static void press(KeyCode key) => pressed.Add(key);
+        public static void press(KeyCode key) => down.Add(key);
 
-        internal static void endFrame()
-        {
-            down.Clear();
-            down.UnionWith(pressed);
-            pressed.Clear();
-        }
+        internal static void endFrame() => down.Clear();
 
         internal static void reset()
         {
-            pressed.Clear();
             down.Clear();
             mousePosition = Vector3.zero;
         }

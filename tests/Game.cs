@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one shared world, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the host's session as the program does, with PlayerPrefs in a file of the test's own, the
+/// Steam stand-in signed in afresh, and web requests sent to a closed local port.
+/// </summary>
+static class Game
+{
+    public static Session start(bool steam = false, int seed = 7, string prefs = null)
+    {
+        PlayerPrefs.filePath = prefs ?? Path.Combine(Path.GetTempPath(), "spaceshooter-tests", Guid.NewGuid() + ".json");
+        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
+        SteamClient.reset("Tester");
+        return new Session(steam, seed);
+    }
+
+    /// <summary>
+    /// A session already in the game scene, started from the menu's Start button.
+    /// </summary>
+    public static Session play(bool steam = false, int seed = 7, string prefs = null)
+    {
+        Session session = start(steam, seed, prefs);
+        session.run("click StartButton");
+        session.run("wait 2.1");
+        Assert.Equal("SampleScene", Engine.activeScene);
+        return session;
+    }
+
+    public static GameObject find(string name) => Engine.sceneObjects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+
+    public static string text(string name) => find(name)?.GetComponent<TMPro.TMP_Text>().text;
+
+    public static T get<T>() where T : Component =>
+        Engine.sceneObjects.Select(o => o.GetComponent<T>()).First(c => c != null);
+}
