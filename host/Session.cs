@@ -19,7 +19,7 @@ public class Session
 
     public const string help =
         "lines: <Action> [value] sends On<Action> as PlayerInput does | click <object> | mouse <x> <y> | key <KeyCode> | " +
-        "type <field> <text> | bind <control path> | wait <seconds> | show <object> | end";
+        "type <field> <text> | bind <control path> | wait <seconds> | show <object> (place, speed, sound) | end";
 
     readonly Dictionary<TMP_Text, string> shown = new Dictionary<TMP_Text, string>(ReferenceEqualityComparer.Instance);
     readonly Dictionary<TMP_InputField, string> shownFields = new Dictionary<TMP_InputField, string>(ReferenceEqualityComparer.Instance);
@@ -44,6 +44,7 @@ public class Session
         UnityEngine.Random.InitState(seed);
         Engine.loadScene("MainMenu");
         Engine.step();
+        changes();
     }
 
     /// <summary>
@@ -163,6 +164,8 @@ public class Session
         string text = $"{go.name}: position ({p.x:F2}, {p.y:F2}) rotation {go.transform.eulerAngles.z:F0}";
         var body = go.GetComponent<Rigidbody>();
         if (body != null) text += $" velocity ({body.velocity.x:F2}, {body.velocity.y:F2})";
+        var audio = go.GetComponent<AudioSource>();
+        if (audio != null) text += $" sound {audio.clip?.name ?? "none"} {(audio.isPlaying ? "playing" : "idle")} at volume {audio.volume:F3}";
         return text;
     }
 

@@ -274,6 +274,7 @@ public class MainMenuButtonManager : MonoBehaviour
     {
         setSfxButtonText();
         setMusicButtonText();
+        setScreenShakeText();
         settingsPanel.SetActive(true);
     }
 

@@ -175,8 +175,8 @@ public class MainMenuInputManager : MonoBehaviour
     /// </summary>
     public void OnSelectKeyboard() {
 
-        // Select and back actions are recorded as mouse input here; the controller path overwrites
-        // this first, so this value holds only for keyboard selects.
+        // Select and back actions are recorded as mouse input here; the controller path records
+        // Controller after this, so this value holds only for keyboard selects.
         inputMethodHolder.setInputMethod(InputMethod.Mouse);
 
         switch (state) {
@@ -203,10 +203,9 @@ public class MainMenuInputManager : MonoBehaviour
     }
 
     public void OnSelectController() {
-        // Set before delegating so the controller choice is recorded ahead of the select action it
-        // triggers.
-        inputMethodHolder.setInputMethod(InputMethod.Controller);
         OnSelectKeyboard();
+        // Set after delegating, since the keyboard path records Mouse.
+        inputMethodHolder.setInputMethod(InputMethod.Controller);
     }
 
     public void OnCancelKeyboard() {

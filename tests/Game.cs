@@ -38,7 +38,8 @@ static class Game
 
     public static GameObject find(string name) => Engine.sceneObjects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
 
-    public static string text(string name) => find(name)?.GetComponent<TMPro.TMP_Text>().text;
+    public static string text(string name) =>
+        Engine.sceneObjects.Where(o => o.name == name && o.activeInHierarchy).Select(o => o.GetComponent<TMPro.TMP_Text>()).FirstOrDefault(t => t != null)?.text;
 
     public static T get<T>() where T : Component =>
         Engine.sceneObjects.Select(o => o.GetComponent<T>()).First(c => c != null);
