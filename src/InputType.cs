@@ -10,6 +10,5 @@ public enum InputType
     Shop_All_Stats,
     ALL_STATS_PAUSE_PANEL,
     GameOver,
-    Submit_Score_Panel,
-    PC
+    Submit_Score_Panel
 }

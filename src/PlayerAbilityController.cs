@@ -124,9 +124,9 @@ public class PlayerAbilityController : MonoBehaviour
 
     void Update()
     {
-        // Mouse aiming runs only on PC, while unpaused, and when no controller is in use;
+        // Mouse aiming runs only while playing, unpaused, and when no controller is in use;
         // otherwise setControlllerAimObject drives the aim.
-        if (inputManager.inputType == InputType.PC && !pauseManager.isPaused && inputMethodHolder.inputMethod != InputMethod.Controller)
+        if (inputManager.inputType == InputType.Playing && !pauseManager.isPaused && inputMethodHolder.inputMethod != InputMethod.Controller)
         {
             setMouseAimObject();
         }

@@ -36,6 +36,18 @@ static class Game
         return session;
     }
 
+    /// <summary>
+    /// Stops the waves and the asteroid field and clears the field, through the game's own calls,
+    /// so that a test meets only what it spawns.
+    /// </summary>
+    public static void quiet(Session session)
+    {
+        ClassManager.instance.waveManager.spawning = false;
+        ClassManager.instance.asteroidManager.stopAndResetAsteroids();
+        ClassManager.instance.enemyManager.waveEnded();
+        session.run("wait 0.1");
+    }
+
     public static GameObject find(string name) => Engine.sceneObjects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
 
     public static string text(string name) =>
