@@ -95,13 +95,13 @@ public class PrefabManager : MonoBehaviour
 
     public void returnHomer(GameObject homer)
     {
-        homer.SetActive(false);
         homer.transform.position = storagePlace;
         // Collider and sprite are re-enabled on return so a homer reused later is visible and can
-        // collide again.
+        // collide again. This comes before the deactivation, since GetComponentInChildren finds
+        // nothing on an inactive object.
         homer.GetComponent<BoxCollider>().enabled = true;
         homer.GetComponentInChildren<SpriteRenderer>().enabled = true;
-
+        homer.SetActive(false);
     }
 
 
