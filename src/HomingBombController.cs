@@ -50,6 +50,7 @@ public class HomingBombController : MonoBehaviour, IEnemy
     public void spawned()
     {
         startTime = Time.time;
+        hasSpedUp = false;
         if (overrideSpeed)
         {
             speed = overriddenSpeed;
