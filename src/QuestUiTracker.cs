@@ -65,9 +65,8 @@ public class QuestUiTracker : MonoBehaviour
                 asteroidDestroyQuestUpdater(30);
                 break;
             case 6:
-                // roundComplete is not forwarded, so this call always runs with endOfRound false
-                // and can only show "Take No Damage" or "FAILED" here.
-                noDamageTakenQuestUpdater();
+                // roundComplete is forwarded, so the end-of-round call can complete the quest.
+                noDamageTakenQuestUpdater(roundComplete);
                 break;
             case 7:
                 perfectKillsQuestUpdated(10);

@@ -43,9 +43,21 @@ static class Game
     public static void quiet(Session session)
     {
         ClassManager.instance.waveManager.spawning = false;
+        // A frame first, so an asteroid sent out this frame has started before it is returned.
+        session.run("wait 0.02");
         ClassManager.instance.asteroidManager.stopAndResetAsteroids();
         ClassManager.instance.enemyManager.waveEnded();
         session.run("wait 0.1");
+    }
+
+    /// <summary>
+    /// Ends the wave by its countdown, as an empty shop wave does, and waits for the shop.
+    /// </summary>
+    public static void shop(Session session)
+    {
+        ClassManager.instance.endWaveManager.startCoroutineForEndingWave(false);
+        session.run("wait 3.1");
+        Assert.NotNull(find("ShopPanel"));
     }
 
     public static GameObject find(string name) => Engine.sceneObjects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);

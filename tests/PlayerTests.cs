@@ -6,13 +6,6 @@ public class PlayerTests
 {
     static ClassManager cm => ClassManager.instance;
 
-    static void openShop(Session s)
-    {
-        cm.endWaveManager.startCoroutineForEndingWave(false);
-        s.run("wait 3.1");
-        Assert.Equal(InputType.Shop, cm.inputManager.inputType);
-    }
-
     [Fact]
     public void inputGoesToTheScreenThatOwnsIt()
     {
@@ -40,7 +33,7 @@ public class PlayerTests
         Assert.Equal("50", Game.text("FpsText"));
         Assert.Contains("hidden: FpsText", s.run("key F1"));
 
-        openShop(s);
+        Game.shop(s);
         Assert.Contains("QuestRerollButton: ReRoll: $1000  {selected}", s.run("RightKeyboard"));
         s.run("key F1");
         s.run("wait 0.3");
