@@ -164,8 +164,9 @@ public class EndWaveManager : MonoBehaviour
         if (dead) {
             scoreManager.resetNewIncome();
         } else if (playerDamageTaker.health < 1) {
+            // A player found dead when the countdown ends gets the death ending only, not the shop.
             endWave(true);
-            StopCoroutine("startCoroutineForEndingWave");
+            return;
         }
         questUiTracker.checkForQuestUpdate(true);
         asteroidManager.stopAndResetAsteroids();

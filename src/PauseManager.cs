@@ -91,6 +91,7 @@ public class PauseManager : MonoBehaviour
             // Labels are refreshed on every open because the levels may have changed in another
             // scene.
             setSfxButtonText();
+            setScreenShakeButtonText();
 
             // Needs dataHolder to be set already, so this must not run before
             // PauseButtonManager.Start.
