@@ -16,10 +16,10 @@ using Xunit;
 /// </summary>
 static class Game
 {
-    public static Session start(bool steam = false, int seed = 7, string prefs = null)
+    public static Session start(bool steam = false, int seed = 7, string prefs = null, string proxy = "http://127.0.0.1:9")
     {
         PlayerPrefs.filePath = prefs ?? Path.Combine(Path.GetTempPath(), "spaceshooter-tests", Guid.NewGuid() + ".json");
-        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
+        HttpClient.DefaultProxy = new WebProxy(proxy);
         SteamClient.reset("Tester");
         return new Session(steam, seed);
     }
@@ -27,9 +27,9 @@ static class Game
     /// <summary>
     /// A session already in the game scene, started from the menu's Start button.
     /// </summary>
-    public static Session play(bool steam = false, int seed = 7, string prefs = null)
+    public static Session play(bool steam = false, int seed = 7, string prefs = null, string proxy = "http://127.0.0.1:9")
     {
-        Session session = start(steam, seed, prefs);
+        Session session = start(steam, seed, prefs, proxy);
         session.run("click StartButton");
         session.run("wait 2.1");
         Assert.Equal("SampleScene", Engine.activeScene);
