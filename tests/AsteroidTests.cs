@@ -29,7 +29,7 @@ public class AsteroidTests
         Vector3 v = rock.GetComponent<Rigidbody>().velocity;
         Assert.True(System.Math.Abs(System.Math.Abs(p.x) - 18) < 0.5f || System.Math.Abs(System.Math.Abs(p.y) - 11) < 0.5f);
         Assert.InRange(rock.transform.localScale.x, 1f, 6f);
-        Assert.True(Vector3.Dot(v, -p) > 0);
+        Assert.True(Vector3.Dot(v, p * -1) > 0);
         Assert.InRange(v.magnitude, 1.9f, 5.1f);
 
         rock.transform.localScale = new Vector3(4, 4, 1);

@@ -40,14 +40,10 @@ namespace Steamworks
     public struct LeaderboardScoreUploaded_t
     {
         public byte m_bSuccess;
-        public SteamLeaderboard_t m_hSteamLeaderboard;
-        public int m_nScore;
-        public byte m_bScoreChanged;
     }
 
     public struct LeaderboardScoresDownloaded_t
     {
-        public SteamLeaderboard_t m_hSteamLeaderboard;
         public SteamLeaderboardEntries_t m_hSteamLeaderboardEntries;
         public int m_cEntryCount;
     }
@@ -55,23 +51,19 @@ namespace Steamworks
     public struct LeaderboardEntry_t
     {
         public CSteamID m_steamIDUser;
-        public int m_nGlobalRank;
         public int m_nScore;
         public int m_cDetails;
     }
 
     public enum ELeaderboardDataRequest
     {
-        k_ELeaderboardDataRequestGlobal,
-        k_ELeaderboardDataRequestGlobalAroundUser,
-        k_ELeaderboardDataRequestFriends
+        k_ELeaderboardDataRequestGlobal
     }
 
     public enum ELeaderboardUploadScoreMethod
     {
         k_ELeaderboardUploadScoreMethodNone,
-        k_ELeaderboardUploadScoreMethodKeepBest,
-        k_ELeaderboardUploadScoreMethodForceUpdate
+        k_ELeaderboardUploadScoreMethodKeepBest
     }
 
     public static class InteropHelp
@@ -175,20 +167,21 @@ namespace Steamworks
         }
 
         /// <summary>
-        /// KeepBest never lowers the user's stored score; ForceUpdate always replaces it.
+        /// KeepBest never lowers the user's stored score; otherwise the new score replaces it.
         /// </summary>
         public static SteamAPICall_t UploadLeaderboardScore(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardUploadScoreMethod eLeaderboardUploadScoreMethod, int nScore, int[] pScoreDetails, int cScoreDetailsCount)
         {
-            var result = new LeaderboardScoreUploaded_t { m_hSteamLeaderboard = hSteamLeaderboard, m_nScore = nScore };
+            var result = new LeaderboardScoreUploaded_t();
             ulong board = hSteamLeaderboard.m_SteamLeaderboard;
             if (board > 0 && board <= (ulong)SteamClient.boardNames.Count)
             {
                 Dictionary<ulong, int> scores = SteamClient.boardScores(SteamClient.boardNames[(int)board - 1]);
                 bool had = scores.TryGetValue(SteamClient.user.m_SteamID, out int old);
-                bool better = !had || nScore > old || eLeaderboardUploadScoreMethod == ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodForceUpdate;
-                if (better) scores[SteamClient.user.m_SteamID] = nScore;
+                if (!had || nScore > old || eLeaderboardUploadScoreMethod != ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest)
+                {
+                    scores[SteamClient.user.m_SteamID] = nScore;
+                }
                 result.m_bSuccess = 1;
-                result.m_bScoreChanged = (byte)(better ? 1 : 0);
             }
             return SteamClient.issue(result);
         }
@@ -207,13 +200,12 @@ namespace Steamworks
                 {
                     rank++;
                     if (rank < nRangeStart || rank > nRangeEnd) continue;
-                    entries.Add(new LeaderboardEntry_t { m_steamIDUser = new CSteamID(s.Key), m_nGlobalRank = rank, m_nScore = s.Value });
+                    entries.Add(new LeaderboardEntry_t { m_steamIDUser = new CSteamID(s.Key), m_nScore = s.Value });
                 }
             }
             SteamClient.downloads[board] = entries;
             return SteamClient.issue(new LeaderboardScoresDownloaded_t
             {
-                m_hSteamLeaderboard = hSteamLeaderboard,
                 m_hSteamLeaderboardEntries = new SteamLeaderboardEntries_t { m_SteamLeaderboardEntries = board },
                 m_cEntryCount = entries.Count
             });

@@ -190,15 +190,12 @@ namespace UnityEngine
         public Collision(GameObject other) => gameObject = other;
 
         public GameObject gameObject { get; }
-        public Collider collider => gameObject.GetComponent<Collider>();
     }
 
     public enum ForceMode
     {
         Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
+        Impulse
     }
 
     /// <summary>
@@ -219,13 +216,8 @@ namespace UnityEngine
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: this.force += force / mass; break;
-                case ForceMode.Acceleration: this.force += force; break;
-                case ForceMode.Impulse: impulse += force / mass; break;
-                case ForceMode.VelocityChange: impulse += force; break;
-            }
+            if (mode == ForceMode.Force) this.force += force / mass;
+            else impulse += force / mass;
         }
 
         internal void integrate(float dt)

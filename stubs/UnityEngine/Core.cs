@@ -53,10 +53,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            GameObject source = original is Component c ? c.gameObject : original as GameObject;
-            GameObject copy = Engine.instantiate(source, position, rotation);
-            if (original is Component comp) return (T)(Object)copy.components[source.components.IndexOf(comp)];
-            return (T)(Object)copy;
+            return (T)(Object)Engine.instantiate(original as GameObject, position, rotation);
         }
     }
 
@@ -116,8 +113,6 @@ namespace UnityEngine
             }
             return default;
         }
-
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 
         public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
 
@@ -201,7 +196,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class Transform : Component, IEnumerable
@@ -267,8 +261,6 @@ namespace UnityEngine
         public void Translate(Vector3 translation) => position += rotation * translation;
 
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {

@@ -14,8 +14,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
+        public static float realtimeSinceStartup { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
@@ -48,13 +47,6 @@ namespace UnityEngine
             foreach (Coroutine c in routines.Where(c => ReferenceEquals(c.root, routine)).ToList()) c.stop();
         }
 
-        public void StopCoroutine(Coroutine routine) => routine?.stop();
-
-        /// <summary>
-        /// Only coroutines started by name can be stopped by name, so this stops nothing here.
-        /// </summary>
-        public void StopCoroutine(string methodName) { }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in routines.ToList()) c.stop();
@@ -62,9 +54,6 @@ namespace UnityEngine
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             invocations.Add(new Engine.Invocation(this, methodName, Time.time + time, repeatRate));
-
-        public void Invoke(string methodName, float time) =>
-            invocations.Add(new Engine.Invocation(this, methodName, Time.time + time, -1f));
     }
 
     public class YieldInstruction { }
@@ -198,7 +187,7 @@ namespace UnityEngine
             pendingOperation = null;
             activeScene = null;
             fixedAccumulator = 0;
-            Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0;
+            Time.time = Time.realtimeSinceStartup = Time.deltaTime = Time.unscaledDeltaTime = 0;
             Time.frameCount = 0;
             Time.timeScale = 1;
             Application.quitRequested = false;
@@ -233,7 +222,7 @@ namespace UnityEngine
             doPendingLoad();
             Time.frameCount++;
             Time.unscaledDeltaTime = frameTime;
-            Time.unscaledTime += frameTime;
+            Time.realtimeSinceStartup += frameTime;
             Time.deltaTime = frameTime * Time.timeScale;
             Time.time += Time.deltaTime;
 
@@ -303,8 +292,7 @@ namespace UnityEngine
                 foreach (Invocation i in b.invocations.ToList())
                 {
                     if (Time.time + 1e-5f < i.next) continue;
-                    if (i.rate < 0) b.invocations.Remove(i);
-                    else i.next += i.rate;
+                    i.next += i.rate;
                     call(b, i.method);
                 }
             }

@@ -2,24 +2,19 @@
 // overrides, readable control paths, and an interactive rebind that waits for the host to give it
 // a control path. PlayerInput only marks the object that receives the On<Action> messages.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.InputSystem.Utilities;
 
 namespace UnityEngine.InputSystem.Utilities
 {
-    public struct ReadOnlyArray<TValue> : IEnumerable<TValue>
+    public struct ReadOnlyArray<TValue>
     {
         readonly IList<TValue> items;
 
         public ReadOnlyArray(IList<TValue> items) => this.items = items;
 
         public TValue this[int index] => items[index];
-        public int Count => items.Count;
-
-        public IEnumerator<TValue> GetEnumerator() => items.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }
 
@@ -106,13 +101,10 @@ namespace UnityEngine.InputSystem
                 this.bindingIndex = bindingIndex;
             }
 
-            public float waitSeconds { get; private set; }
-
-            public RebindingOperation OnMatchWaitForAnother(float seconds)
-            {
-                waitSeconds = seconds;
-                return this;
-            }
+            /// <summary>
+            /// The host gives one control, so there is no better match to wait for.
+            /// </summary>
+            public RebindingOperation OnMatchWaitForAnother(float seconds) => this;
 
             public RebindingOperation WithCancelingThrough(string path)
             {

@@ -25,7 +25,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
-        public long responseCode { get; private set; }
 
         /// <summary>
         /// Unity's escaping: a space becomes "+".
@@ -38,10 +37,10 @@ namespace UnityEngine.Networking
             {
                 using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
                 using HttpResponseMessage response = client.Send(new HttpRequestMessage(HttpMethod.Get, url));
-                responseCode = (long)response.StatusCode;
+                int status = (int)response.StatusCode;
                 string body = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                 if (downloadHandler != null) downloadHandler.text = body;
-                if (responseCode >= 400) error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
+                if (status >= 400) error = "HTTP/1.1 " + status + " " + response.ReasonPhrase;
             }
             catch (Exception e) when (e is HttpRequestException || e is System.Threading.Tasks.TaskCanceledException)
             {

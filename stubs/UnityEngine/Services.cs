@@ -116,11 +116,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => set(key, value);
         public static void SetString(string key, string value) => set(key, value);
 
-        public static void DeleteAll()
-        {
-            values = new Dictionary<string, JsonElement>();
-            if (File.Exists(path)) File.Delete(path);
-        }
     }
 
     /// <summary>
