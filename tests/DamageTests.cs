@@ -46,6 +46,34 @@ public class DamageTests
     }
 
     [Fact]
+    public void ramsMinesAndEnemyLasersHurtByTheScaledDamage()
+    {
+        Session s = Game.play();
+        Game.quiet(s);
+        s.run("wait 1");
+        Vector3 ship = cm.player.transform.position;
+
+        GameObject mine = Object.Instantiate(cm.prefabManager.enemyLandmine, ship, Quaternion.identity);
+        mine.GetComponentInChildren<EnemyLandMineController>().setDamage(cm.enemyScalingManager.getScaledDamage(1));
+        s.run("wait 0.1");
+        Assert.Equal(2f, player.health);
+
+        cm.enemyScalingManager.increaseScaling();
+        player.healPlayer();
+        s.run("wait 0.5");
+        GameObject rammer = Object.Instantiate(cm.prefabManager.enemyWander, ship, Quaternion.identity);
+        s.run("wait 0.04");
+        Assert.Equal(1f, player.health);
+        Assert.False(rammer.GetComponent<BoxCollider>().enabled);
+
+        player.healPlayer();
+        s.run("wait 0.5");
+        Object.Instantiate(cm.prefabManager.enemyWallAttack, ship, Quaternion.identity).GetComponent<LaserParticleController>().setDamage(1);
+        s.run("wait 0.04");
+        Assert.Equal(1f, player.health);
+    }
+
+    [Fact]
     public void blocksShieldsAndUpgradesChangeWhatAHitCosts()
     {
         Session s = Game.play();
