@@ -11,16 +11,8 @@ static class MainMenuScene
 {
     public static void build(bool steamBuild)
     {
-        var camera = Ui.obj("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>().orthographicSize = 10;
-        camera.transform.position = new Vector3(0, 0, -10);
-
-        var background = Ui.obj("Background");
-        background.AddComponent<SpriteRenderer>().sprite = GameData.sprite("Stars");
-        var scroller = background.AddComponent<BackgroundScroller>();
-        scroller.horSpeed = 0.3f;
-        scroller.vertSpeed = 0.2f;
+        Ui.camera().transform.position = new Vector3(0, 0, -10);
+        Ui.backdropAndMusic();
 
         // Kept across scenes by SoundSettingsManager; a new one comes with every menu load.
         var holder = Ui.obj("SoundSettingsHolder");
@@ -32,12 +24,6 @@ static class MainMenuScene
         holder.AddComponent<InputMethodHolder>().isOnMainMenu = true;
         holder.AddComponent<SteamStatsManager>().isSteamBuild = steamBuild;
         holder.AddComponent<SteamLeaderboardManager>();
-
-        var music = Ui.obj("MusicPlayer");
-        music.tag = "MusicManager";
-        var musicPlayer = music.AddComponent<MusicPlayerManager>();
-        musicPlayer.audioSource = music.AddComponent<AudioSource>();
-        musicPlayer.songs = new List<AudioClip>(GameData.songs);
 
         Transform canvas = Ui.obj("Canvas").AddComponent<Canvas>().transform;
         var title = Ui.text("Title", canvas, "SPACE SHOOTER").gameObject;

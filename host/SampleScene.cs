@@ -15,27 +15,14 @@ static class SampleScene
         var rig = Ui.obj("CameraRig");
         rig.transform.position = new Vector3(0, 0, -10);
         rig.AddComponent<CameraController>().followSpeed = 5;
-        var camera = Ui.obj("Main Camera", rig.transform);
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>().orthographicSize = 10;
-
-        var background = Ui.obj("Background");
-        background.AddComponent<SpriteRenderer>().sprite = GameData.sprite("Stars");
-        var scroller = background.AddComponent<BackgroundScroller>();
-        scroller.horSpeed = 0.3f;
-        scroller.vertSpeed = 0.2f;
+        Ui.camera(rig.transform);
+        Ui.backdropAndMusic();
 
         // Outside every spawn point, inside every fly-by end point.
         wall("LeftWall", -21, 0, 1, 40);
         wall("RightWall", 21, 0, 1, 40);
         wall("TopWall", 0, 14, 50, 1);
         wall("BottomWall", 0, -14, 50, 1);
-
-        var music = Ui.obj("MusicPlayer");
-        music.tag = "MusicManager";
-        var musicPlayer = music.AddComponent<MusicPlayerManager>();
-        musicPlayer.audioSource = music.AddComponent<AudioSource>();
-        musicPlayer.songs = new List<AudioClip>(GameData.songs);
 
         var sfxObject = Ui.obj("SFXManager");
         sfxObject.tag = "SFXManager";

@@ -122,9 +122,12 @@ public class Session
     /// <summary>
     /// PlayerInput sends On&lt;Action&gt; to its own object, with the value for a value action.
     /// </summary>
+    static PlayerInput input() =>
+        Engine.sceneObjects.Select(o => o.GetComponent<PlayerInput>()).FirstOrDefault(p => p != null && p.gameObject.activeInHierarchy);
+
     static void send(string action, float? value, List<string> output)
     {
-        PlayerInput input = Engine.sceneObjects.Select(o => o.GetComponent<PlayerInput>()).FirstOrDefault(p => p != null && p.gameObject.activeInHierarchy);
+        PlayerInput input = Session.input();
         string message = "On" + action;
         if (input == null || !input.gameObject.GetComponents(typeof(MonoBehaviour)).Any(b => Engine.find(b.GetType(), message) != null))
         {
@@ -148,8 +151,7 @@ public class Session
             output.Add("nothing to click named " + name);
             return;
         }
-        PlayerInput input = Engine.sceneObjects.Select(o => o.GetComponent<PlayerInput>()).FirstOrDefault(p => p != null && p.gameObject.activeInHierarchy);
-        input?.gameObject.SendMessage("OnMouseClick");
+        input()?.gameObject.SendMessage("OnMouseClick");
         var button = target.GetComponent<UnityEngine.UI.Button>();
         if (button == null) target.SendMessage("OnMouseDown");
         else if (!button.interactable) output.Add(name + " is not interactable");

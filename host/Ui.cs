@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -52,6 +53,35 @@ static class Ui
         Button b = obj(name, parent).AddComponent<Button>();
         b.gameObject.AddComponent<TextMeshProUGUI>().text = content;
         return b;
+    }
+
+    /// <summary>
+    /// The main camera, orthographic with the play area's half height of 10.
+    /// </summary>
+    public static GameObject camera(Transform parent = null)
+    {
+        GameObject go = obj("Main Camera", parent);
+        go.tag = "MainCamera";
+        go.AddComponent<Camera>().orthographicSize = 10;
+        return go;
+    }
+
+    /// <summary>
+    /// The drifting star field and the scene's music player; each scene has its own.
+    /// </summary>
+    public static void backdropAndMusic()
+    {
+        var background = obj("Background");
+        background.AddComponent<SpriteRenderer>().sprite = GameData.sprite("Stars");
+        var scroller = background.AddComponent<BackgroundScroller>();
+        scroller.horSpeed = 0.3f;
+        scroller.vertSpeed = 0.2f;
+
+        var music = obj("MusicPlayer");
+        music.tag = "MusicManager";
+        var musicPlayer = music.AddComponent<MusicPlayerManager>();
+        musicPlayer.audioSource = music.AddComponent<AudioSource>();
+        musicPlayer.songs = new List<AudioClip>(GameData.songs);
     }
 
     public static TextMeshProUGUI label(Button b) => b.transform.GetChild(0).GetComponent<TextMeshProUGUI>();
