@@ -69,11 +69,16 @@ static class Prefabs
         return laser;
     }
 
+    static void shieldObject(GameObject ship)
+    {
+        var shield = Ui.obj("Shield", sprite(ship), false);
+        shield.AddComponent<SpriteRenderer>().sprite = GameData.sprite("Shield");
+        ship.GetComponent<BulletTaker>().shieldObject = shield;
+    }
+
     static void shield(GameObject ship, float cooldown)
     {
-        var shieldObject = Ui.obj("Shield", sprite(ship), false);
-        shieldObject.AddComponent<SpriteRenderer>().sprite = GameData.sprite("Shield");
-        ship.GetComponent<BulletTaker>().shieldObject = shieldObject;
+        shieldObject(ship);
         var interval = ship.AddComponent<EnemyIntervalShield>();
         interval.shieldCooldown = cooldown;
         interval.shieldOnAtStart = true;
@@ -301,9 +306,7 @@ static class Prefabs
         var asteroidBoss = p.asteroidBoss.AddComponent<AsteroidBossController>();
         asteroidBoss.moveSpeed = 2;
         asteroidBoss.timeBetweenForms = 4;
-        var bossShield = Ui.obj("Shield", sprite(p.asteroidBoss), false);
-        bossShield.AddComponent<SpriteRenderer>().sprite = GameData.sprite("Shield");
-        p.asteroidBoss.GetComponent<BulletTaker>().shieldObject = bossShield;
+        shieldObject(p.asteroidBoss);
         p.windMillBoss = ship("WindMillBoss", 40, 5000, 2, true);
         var centre = p.windMillBoss.AddComponent<EnemyMoveToCenter>();
         centre.moveSpeed = 3;
