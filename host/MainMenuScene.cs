@@ -12,9 +12,9 @@ static class MainMenuScene
     public static void build(bool steamBuild)
     {
         Ui.camera().transform.position = new Vector3(0, 0, -10);
-        Ui.backdropAndMusic();
 
-        // Kept across scenes by SoundSettingsManager; a new one comes with every menu load.
+        // Kept across scenes by SoundSettingsManager; a new one comes with every menu load. It is
+        // built, and so wakes, before the music player, which reads the saved level in its Awake.
         var holder = Ui.obj("SoundSettingsHolder");
         holder.tag = "SoundSettingsHolder";
         var sound = holder.AddComponent<SoundSettingsManager>();
@@ -24,6 +24,7 @@ static class MainMenuScene
         holder.AddComponent<InputMethodHolder>().isOnMainMenu = true;
         holder.AddComponent<SteamStatsManager>().isSteamBuild = steamBuild;
         holder.AddComponent<SteamLeaderboardManager>();
+        Ui.backdropAndMusic();
 
         Transform canvas = Ui.obj("Canvas").AddComponent<Canvas>().transform;
         var title = Ui.text("Title", canvas, "SPACE SHOOTER").gameObject;

@@ -121,6 +121,16 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void theMenuMusicStartsAtTheSavedLevel()
+    {
+        string prefs = Path.Combine(Path.GetTempPath(), "spaceshooter-tests", System.Guid.NewGuid() + ".json");
+        Game.start(prefs: prefs);
+        PlayerPrefs.SetInt("MusicLevel", 2);
+        Game.start(prefs: prefs);
+        Assert.Equal(Mathf.Pow(0.2f, 2.7f), Game.get<MusicPlayerManager>().audioSource.volume, 4);
+    }
+
+    [Fact]
     public void aRemapSavesTheKeyAndUnsetsTheActionThatHeldIt()
     {
         Session s = Game.start();
