@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Steamworks;
 using TMPro;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -24,6 +25,7 @@ public class Session
     readonly Dictionary<TMP_Text, string> shown = new Dictionary<TMP_Text, string>(ReferenceEqualityComparer.Instance);
     readonly Dictionary<TMP_InputField, string> shownFields = new Dictionary<TMP_InputField, string>(ReferenceEqualityComparer.Instance);
     readonly List<string> loaded = new List<string>();
+    readonly HashSet<string> unlocked = new HashSet<string>();
 
     public bool ended { get; private set; }
 
@@ -182,12 +184,17 @@ public class Session
     static bool same(Color a, Color b) => Math.Abs(a.r - b.r) < 0.01f && Math.Abs(a.g - b.g) < 0.01f && Math.Abs(a.b - b.b) < 0.01f;
 
     /// <summary>
-    /// A line for each scene loaded, each visible text that is new or changed, and the ones gone.
+    /// A line for each scene loaded, each Steam achievement newly set (Steam shows it as it unlocks),
+    /// each visible text that is new or changed, and the ones gone.
     /// </summary>
     List<string> changes()
     {
         var lines = loaded.Select(name => "== scene " + name + " ==").ToList();
         loaded.Clear();
+        foreach (string name in SteamClient.achievements.Where(a => a.Value).Select(a => a.Key).ToList())
+        {
+            if (unlocked.Add(name)) lines.Add("achievement unlocked: " + name);
+        }
         var visible = new HashSet<object>(ReferenceEqualityComparer.Instance);
         foreach (GameObject o in Engine.sceneObjects.Where(o => o.activeInHierarchy).ToList())
         {
