@@ -148,6 +148,7 @@ public class ShopManager : MonoBehaviour
         inputManager.setInputType(InputType.Playing);
         playerAbilityController.updateDamageUiText();
         uiManager.showUi();
+        uiManager.setMoneyText(currentMoney, 0);
         // Resets the reroll price for the next shop visit; without this the doubling would carry
         // across waves.
         rerollCost = 1000;

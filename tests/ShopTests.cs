@@ -110,6 +110,18 @@ public class ShopTests
     }
 
     [Fact]
+    public void theHudShowsTheMoneyLeftWhenPlayResumes()
+    {
+        Session s = Game.play();
+        Game.quiet(s);
+        cm.scoreManager.adjustMoney(20000);
+        Game.shop(s);
+        int cost = offer(1).cost;
+        s.run("click Upgrade1");
+        Assert.Contains("MoneyText: $" + (20000 - cost), s.run("click ContinueButton"));
+    }
+
+    [Fact]
     public void tooLittleMoneyOrNoFreeSlotShowsAnErrorForASecond()
     {
         Session s = shop();
