@@ -26,7 +26,6 @@ public class EnemyLaserShoot : MonoBehaviour, IEnemyShoot
 
     void Start() {
         enemyScalingManager = ClassManager.instance.enemyScalingManager;
-        damage = enemyScalingManager.getScaledDamage(damage);
         laserParticleController.setDamage(damage);
     }
     void Update() {

@@ -27,8 +27,6 @@ public class EnemyWallShooter : MonoBehaviour, IEnemy
     {
         prefabManager = ClassManager.instance.prefabManager;
         enemyScalingManager = ClassManager.instance.enemyScalingManager;
-
-        damage = enemyScalingManager.getScaledDamage(damage);
     }
 
     private void Update()

@@ -26,7 +26,6 @@ public class EnemyWindmillLaser : MonoBehaviour
     {
         pauseManager = ClassManager.instance.pauseManager;
         enemyScalingManager = ClassManager.instance.enemyScalingManager;
-        damage = enemyScalingManager.getScaledDamage(damage);
         for (int i = 0; i < lasers.Count; i++)
         {
             // Damage must be pushed to every laser before they start, because the lasers are only

@@ -40,9 +40,8 @@ public class IntervalLandMineDropper : MonoBehaviour, IEnemy
         if (Time.time > (lastShotTime + adjustedCooldown) && shooting)
         {
             GameObject bullet = Instantiate(prefabManager.enemyLandmine, transform.position, Quaternion.identity);
-            // Damage is scaled at spawn time, so later scaling changes do not affect mines already
-            // placed.
-            bullet.GetComponentInChildren<EnemyLandMineController>().setDamage(enemyScalingManager.getScaledDamage(damage));
+            // The mine scales its damage at each hit, so it takes the unscaled value.
+            bullet.GetComponentInChildren<EnemyLandMineController>().setDamage(damage);
             lastShotTime = Time.time;
             setAdjustedCooldown();
         }

@@ -39,8 +39,8 @@ public class LaserParticleController : MonoBehaviour
             if (other.gameObject.CompareTag("Player"))
             {
                
-                // Enemy laser damage is scaled at each hit, unlike mines, which scale when
-                // spawned.
+                // Enemy laser damage is scaled at each hit, as mine damage is, so the owners hand on
+                // the unscaled value.
                 other.gameObject.GetComponent<PlayerDamageTaker>().hitPlayer(gameObject, enemyScalingManager.getScaledDamage(damage));
             }
         }

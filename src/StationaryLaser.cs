@@ -21,7 +21,6 @@ public class StationaryLaser : MonoBehaviour, IEnemy
     void Start()
     {
         enemyScalingManager = ClassManager.instance.enemyScalingManager;
-        damage = enemyScalingManager.getScaledDamage(damage);
         laserParticleController.setDamage(damage);
     }
 

@@ -46,21 +46,14 @@ public class DamageTests
     }
 
     [Fact]
-    public void ramsMinesAndEnemyLasersHurtByTheScaledDamage()
+    public void ramsMinesAndEnemyLasersHurtByTheScaledDamageOnce()
     {
         Session s = Game.play();
         Game.quiet(s);
+        cm.enemyScalingManager.increaseScaling();
         s.run("wait 1");
         Vector3 ship = cm.player.transform.position;
 
-        GameObject mine = Object.Instantiate(cm.prefabManager.enemyLandmine, ship, Quaternion.identity);
-        mine.GetComponentInChildren<EnemyLandMineController>().setDamage(cm.enemyScalingManager.getScaledDamage(1));
-        s.run("wait 0.1");
-        Assert.Equal(2f, player.health);
-
-        cm.enemyScalingManager.increaseScaling();
-        player.healPlayer();
-        s.run("wait 0.5");
         GameObject rammer = Object.Instantiate(cm.prefabManager.enemyWander, ship, Quaternion.identity);
         s.run("wait 0.04");
         Assert.Equal(1f, player.health);
@@ -68,8 +61,16 @@ public class DamageTests
 
         player.healPlayer();
         s.run("wait 0.5");
-        Object.Instantiate(cm.prefabManager.enemyWallAttack, ship, Quaternion.identity).GetComponent<LaserParticleController>().setDamage(1);
+        GameObject dropper = Object.Instantiate(cm.prefabManager.landMineDeadEye, ship + Vector3.right * 2, Quaternion.identity);
         s.run("wait 0.04");
+        Object.Destroy(dropper);
+        s.run("wait 3.1");
+        Assert.Equal(1f, player.health);
+
+        player.healPlayer();
+        s.run("wait 0.5");
+        Object.Instantiate(cm.prefabManager.laserDeadEye, ship + Vector3.down * 3, Quaternion.identity);
+        s.run("wait 1.1");
         Assert.Equal(1f, player.health);
     }
 
