@@ -18,11 +18,16 @@ static class Game
 {
     public static Session start(bool steam = false, int seed = 7, string prefs = null, string proxy = "http://127.0.0.1:9")
     {
-        PlayerPrefs.filePath = prefs ?? Path.Combine(Path.GetTempPath(), "spaceshooter-tests", Guid.NewGuid() + ".json");
+        PlayerPrefs.filePath = prefs ?? newPrefsFile();
         HttpClient.DefaultProxy = new WebProxy(proxy);
         SteamClient.reset("Tester");
         return new Session(steam, seed);
     }
+
+    /// <summary>
+    /// A PlayerPrefs file of a test's own, for a test that starts more than one session on it.
+    /// </summary>
+    public static string newPrefsFile() => Path.Combine(Path.GetTempPath(), "spaceshooter-tests", Guid.NewGuid() + ".json");
 
     /// <summary>
     /// A session already in the game scene, started from the menu's Start button.

@@ -144,7 +144,7 @@ public class LeaderboardTests
     [Fact]
     public void lifetimeCountsAreSavedAtTheEndOfAWaveAndReadBackAtTheNextStart()
     {
-        string prefs = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "spaceshooter-tests", Guid.NewGuid() + ".json");
+        string prefs = Game.newPrefsFile();
         Session s = Game.play(steam: true, prefs: prefs);
         Game.quiet(s);
         SteamStatsManager stats = GameObject.FindGameObjectWithTag("SoundSettingsHolder").GetComponent<SteamStatsManager>();

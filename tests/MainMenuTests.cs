@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -97,7 +96,7 @@ public class MainMenuTests
     [Fact]
     public void soundAndShakeSettingsWrapAndComeBackAtTheNextStart()
     {
-        string prefs = Path.Combine(Path.GetTempPath(), "spaceshooter-tests", System.Guid.NewGuid() + ".json");
+        string prefs = Game.newPrefsFile();
         Session s = Game.start(prefs: prefs);
         s.run("click SettingsButton");
         for (int i = 0; i < 5; i++) s.run("click SfxUpArrow");
@@ -123,7 +122,7 @@ public class MainMenuTests
     [Fact]
     public void theMenuMusicStartsAtTheSavedLevel()
     {
-        string prefs = Path.Combine(Path.GetTempPath(), "spaceshooter-tests", System.Guid.NewGuid() + ".json");
+        string prefs = Game.newPrefsFile();
         Game.start(prefs: prefs);
         PlayerPrefs.SetInt("MusicLevel", 2);
         Game.start(prefs: prefs);
@@ -172,7 +171,7 @@ public class MainMenuTests
     [Fact]
     public void missingOrEmptySavedKeysGetTheirDefaults()
     {
-        string prefs = Path.Combine(Path.GetTempPath(), "spaceshooter-tests", System.Guid.NewGuid() + ".json");
+        string prefs = Game.newPrefsFile();
         Game.start(prefs: prefs);
         PlayerPrefs.SetString("THRUST_UP", "");
         PlayerPrefs.SetString("BOOST", "<Keyboard>/b");
@@ -187,7 +186,7 @@ public class MainMenuTests
     [Fact]
     public void theStatsPanelShowsTheSavedLifetimeCounts()
     {
-        string prefs = Path.Combine(Path.GetTempPath(), "spaceshooter-tests", System.Guid.NewGuid() + ".json");
+        string prefs = Game.newPrefsFile();
         Game.start(prefs: prefs);
         PlayerPrefs.SetInt("EnemiesKilled", 12);
         PlayerPrefs.SetInt("AsteroidsKilled", 7);

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -17,7 +16,7 @@ public class PauseAndGameOverTests
     [Fact]
     public void pauseStopsTimeShowsTheSettingsAndResumes()
     {
-        string prefs = Path.Combine(Path.GetTempPath(), "spaceshooter-tests", System.Guid.NewGuid() + ".json");
+        string prefs = Game.newPrefsFile();
         Game.start(prefs: prefs);
         PlayerPrefs.SetInt("ScreenShake", 1);
         Session s = Game.play(prefs: prefs);
