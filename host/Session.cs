@@ -191,7 +191,7 @@ public class Session
     {
         var lines = loaded.Select(name => "== scene " + name + " ==").ToList();
         loaded.Clear();
-        foreach (string name in SteamClient.achievements.Where(a => a.Value).Select(a => a.Key).ToList())
+        foreach (string name in SteamClient.achievements.Where(a => a.Value).Select(a => a.Key))
         {
             if (unlocked.Add(name)) lines.Add("achievement unlocked: " + name);
         }
