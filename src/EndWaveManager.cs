@@ -165,6 +165,8 @@ public class EndWaveManager : MonoBehaviour
             scoreManager.resetNewIncome();
         } else if (playerDamageTaker.health < 1) {
             // A player found dead when the countdown ends gets the death ending only, not the shop.
+            // That ending counts the round itself, so the count made above is taken back.
+            scoreManager.adjustRoundCount(-1);
             endWave(true);
             return;
         }

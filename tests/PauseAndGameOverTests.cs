@@ -128,5 +128,6 @@ public class PauseAndGameOverTests
         Assert.NotNull(Game.find("GameOverPanel"));
         Assert.Null(Game.find("ShopPanel"));
         Assert.Equal(InputType.GameOver, cm.inputManager.inputType);
+        Assert.Equal("Waves Completed: 1", Game.text("WavesText"));
     }
 }
