@@ -904,7 +904,8 @@ public class PlayerAbilityController : MonoBehaviour
             adjustedDamage = adjustedDamage * 2;
         }
 
-        StartCoroutine(startLaser(adjustedDamage));
+        // Rage is applied once, in startLaser, after the damage buff, as for the other attacks.
+        StartCoroutine(startLaser(damage));
     }
 
     void wallAttack(float damage)
@@ -923,9 +924,8 @@ public class PlayerAbilityController : MonoBehaviour
     }
 
     /// <summary>
-    /// Damage reaches this coroutine already doubled by laser() during Rage, and it is doubled
-    /// again here if Rage is still active. Damage buff is added between the two steps. Example:
-    /// damage 2, buff 1, Rage gives (2*2+1)*2 = 10.
+    /// The damage buff is added first, then Rage doubles the sum. Example: damage 2, buff 1, Rage
+    /// gives (2+1)*2 = 6.
     /// </summary>
     IEnumerator startLaser(float damage)
     {

@@ -101,6 +101,8 @@ public class AbilityTests
         Assert.Equal(255f, Game.find("Ship").GetComponent<SpriteRenderer>().color.r);
         use(s, 11);
         Assert.Contains(GameObject.FindGameObjectsWithTag("Bullet"), b => b.GetComponent<BulletDamageController>().damage == 2f);
+        use(s, 8);
+        Assert.Equal(2f, player.GetChild(3).GetChild(0).GetComponent<LaserParticleController>().damage);
         s.run("wait 5");
         Assert.False(Game.find("RageParticles").GetComponent<ParticleSystem>().isPlaying);
 
