@@ -74,7 +74,12 @@ public class PlayerBulletPooling : MonoBehaviour
     private IEnumerator delayedBulletDeactivate(GameObject bullet)
     {
         yield return new WaitForSeconds(1f);
-        bullet.SetActive(false);
+        // A parked shot that a full pool has recycled and fired again in the meantime is left
+        // flying.
+        if (bullet.transform.position == bulletStorage)
+        {
+            bullet.SetActive(false);
+        }
     }
 
     private void initBulletPool()

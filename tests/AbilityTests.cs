@@ -153,4 +153,26 @@ public class AbilityTests
         abilities.useAbility(2);
         Assert.Equal(3, GameObject.FindGameObjectsWithTag("Bullet").Count(b => b.GetComponent<BulletDamageController>().damage == 2f));
     }
+
+    [Fact]
+    public void aReturnedShotFiredAgainFromAFullPoolKeepsFlying()
+    {
+        Session s = Game.play();
+        Game.quiet(s);
+        s.run("AimHorizontal 1");
+        for (int i = 0; i < cm.playerBulletPooling.maxBulletCount; i++)
+        {
+            abilities.waveStarted();
+            abilities.useAbility(1);
+        }
+        GameObject returned = GameObject.FindGameObjectsWithTag("Bullet").First();
+        cm.playerBulletPooling.returnBullet(returned);
+        s.run("wait 0.5");
+        abilities.waveStarted();
+        abilities.useAbility(1);
+        s.run("wait 0.04");
+        Assert.True(returned.GetComponent<Rigidbody>().velocity.x > 15);
+        s.run("wait 0.6");
+        Assert.True(returned.activeSelf);
+    }
 }
