@@ -171,6 +171,11 @@ public class ShopButtonManager : MonoBehaviour
                 StartCoroutine(cooldown());
                 return;
             }
+            else if(index < 5)
+            {
+                // Nothing lies left of the items, so the cursor stays on them.
+                return;
+            }
             else
             {
                 index--;

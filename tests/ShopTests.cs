@@ -128,6 +128,9 @@ public class ShopTests
         Assert.Contains("ShopErrorText: Not enough money!", s.run("click Upgrade1"));
         Assert.Equal("$" + offer(1).cost, Game.text("Upgrade1Cost"));
         Assert.Contains("hidden: ShopErrorText", s.run("wait 1"));
+        s.run("LeftKeyboard");
+        Assert.Contains("ShopErrorText: Not enough money!", s.run("Select"));
+        s.run("wait 1");
 
         foreach (int id in new[] { 4, 6, 9 }) cm.playerAbilityController.setUpgradeInFirstOpenSlot(cm.upgradeAssetManager.getUpgradeById(id));
         int slot = 0;
