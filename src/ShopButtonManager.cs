@@ -106,8 +106,8 @@ public class ShopButtonManager : MonoBehaviour
 
 
         // Vertical moves only cycle indexes 0–5, wrapping 5 to 0 and below 0 to 5; options 6–8 are
-        // reached horizontally.
-        if(!canMoveCursor || index > 5)
+        // reached horizontally. On the quest button only a downward move leaves it, as above.
+        if(!canMoveCursor || index > 5 || onQuestButton)
         {
             return;
         }
