@@ -95,6 +95,12 @@ public class UpgradePurchaseManager : MonoBehaviour
             case 33:
                 moneyDropUpgrades++;
                 break;
+            case 22:
+                cooldownUpgrades++;
+                break;
+            case 24:
+                engineUpgrades++;
+                break;
             default:
                 break;
         }

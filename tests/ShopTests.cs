@@ -160,7 +160,9 @@ public class ShopTests
         prices.increaseUpgradeById(12);
         Assert.Equal(10500, prices.getAdjustedCostById(12, 500));
         prices.increaseUpgradeById(24);
-        Assert.Equal(1000, prices.getAdjustedCostById(24, 1000));
+        Assert.Equal(11000, prices.getAdjustedCostById(24, 1000));
+        prices.increaseUpgradeById(22);
+        Assert.Equal(4000, prices.getAdjustedCostById(22, 2000));
 
         var wanted = new Dictionary<int, int> { [24] = 3, [28] = 1 };
         for (int visit = 0; visit < 8 && wanted.Values.Any(n => n > 0); visit++)
