@@ -42,7 +42,7 @@ public class EnemyWindmillLaser : MonoBehaviour
         {
             spriteObject.transform.Rotate(new Vector3(0, 0, spinSpeed));
         } 
-        else if (Vector3.Distance(this.transform.position, destination) < 0.1f)
+        else if (!arrived && Vector3.Distance(this.transform.position, destination) < 0.1f)
         {
             arrived = true;
             startLasers();
