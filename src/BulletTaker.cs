@@ -154,7 +154,7 @@ public class BulletTaker : MonoBehaviour
         }
         else
         {
-            kill(true, false);
+            kill(true, true);
         }
     }
 

@@ -58,9 +58,10 @@ public class EnemyCircleMovement : MonoBehaviour, IEnemy
             transform.position = Vector3.Slerp(riseRelCenter, setRelCenter, travelDistance);
             transform.position += center;
         } else {
-            // This centre is the negated midpoint raised by 1. With ends (-5,5,0) and (5,5,0), the
-            // centre is (0,-4,0) here and (0,4,0) on the other leg.
-            Vector3 center = (sunrisePos + sunsetPos) * -.5f;
+            // This centre is the midpoint raised by 1, so the return arc mirrors the forward one
+            // below the ends. With ends (-5,5,0) and (5,5,0), the centre is (0,6,0) here and
+            // (0,4,0) on the other leg.
+            Vector3 center = (sunrisePos + sunsetPos) * .5f;
             center += new Vector3(0, 1, 0);
             Vector3 setRelCenter = sunsetPos - center;
             Vector3 riseRelCenter = sunrisePos - center;

@@ -1228,8 +1228,8 @@ public class EnemyManager : MonoBehaviour
 
     private void spawnRandomTripleSwooper()
     {
-        // Rolls one of four values (0 to 3).
-        int range = UnityEngine.Random.Range(0, 4);
+        // Rolls one of the two triple swoopers (0 or 1).
+        int range = UnityEngine.Random.Range(0, 2);
 
         switch (range)
         {
