@@ -41,6 +41,7 @@ public class PlayerAbilityController : MonoBehaviour
     CooldownBarController cooldownBarControllerOne, cooldownBarControllerTwo, cooldownBarControllerThree, cooldownBarControllerFour;
     private List<Upgrade> passiveUpgrades;
     bool hasRage;
+    IEnumerator rageTimer;
     int reducedCooldownCount, bombCooldownOffset;
     bool bypassingShields;
     bool hasSecondLaser;
@@ -704,9 +705,14 @@ public class PlayerAbilityController : MonoBehaviour
         playerSpriteController.tintRed();
         rageParticleSystem.Play();
         sfxManager.playRageStartSound();
-        // Each use starts its own five-second timer. A second Rage within five seconds is ended by
-        // the first timer, which clears hasRage early.
-        StartCoroutine(rageCoolDown());
+        // Each use restarts the five-second timer, so a second Rage within five seconds lasts its
+        // full five seconds.
+        if (rageTimer != null)
+        {
+            StopCoroutine(rageTimer);
+        }
+        rageTimer = rageCoolDown();
+        StartCoroutine(rageTimer);
 
 
     }

@@ -15,6 +15,7 @@ public class UiManager : MonoBehaviour
     public GameObject secondaryMessageText;
 
     private QuestUiTracker questUiTracker;
+    private IEnumerator secondaryTextTimer;
 
     private void Start() {
         questUiTracker = ClassManager.instance.questUiTracker;
@@ -68,9 +69,13 @@ public class UiManager : MonoBehaviour
     public void showSecondaryMessage() {
         secondaryMessageText.SetActive(true);
 
-        // Each call starts its own 3 s timer, so an earlier timer can hide a message shown again
+        // Each call restarts the 3 s timer, so an earlier timer cannot hide a message shown again
         // later.
-        StartCoroutine(stopShowingSecondaryText());
+        if (secondaryTextTimer != null) {
+            StopCoroutine(secondaryTextTimer);
+        }
+        secondaryTextTimer = stopShowingSecondaryText();
+        StartCoroutine(secondaryTextTimer);
     }
 
     private IEnumerator stopShowingSecondaryText() {
