@@ -904,12 +904,6 @@ public class PlayerAbilityController : MonoBehaviour
             return;
         }
 
-        float adjustedDamage = damage;
-        if (hasRage)
-        {
-            adjustedDamage = adjustedDamage * 2;
-        }
-
         // Rage is applied once, in startLaser, after the damage buff, as for the other attacks.
         StartCoroutine(startLaser(damage));
     }
