@@ -96,7 +96,7 @@ public class EndWaveManager : MonoBehaviour
         }
         fromDeath = dead;
         playerAbilityController.playerDied();
-        inputManager.wavedEnded();
+        inputManager.waveEnded();
         // The running ending is stopped first so a countdown and a death ending never run
         // together.
         StopCoroutine(startEnding);

@@ -149,7 +149,7 @@ public class InputManager : MonoBehaviour
             if(aimDirection.magnitude != 0)
             {
                 //controller
-                abilityController.setControlllerAimObject(aimDirection);
+                abilityController.setControllerAimObject(aimDirection);
             }
         }
     }
@@ -159,7 +159,7 @@ public class InputManager : MonoBehaviour
         inputType = newType;
     }
 
-    public void wavedEnded()
+    public void waveEnded()
     {
         hasEndedWave = true;
     }

@@ -126,7 +126,7 @@ public class PlayerAbilityController : MonoBehaviour
     void Update()
     {
         // Mouse aiming runs only while playing, unpaused, and when no controller is in use;
-        // otherwise setControlllerAimObject drives the aim.
+        // otherwise setControllerAimObject drives the aim.
         if (inputManager.inputType == InputType.Playing && !pauseManager.isPaused && inputMethodHolder.inputMethod != InputMethod.Controller)
         {
             setMouseAimObject();
@@ -622,12 +622,12 @@ public class PlayerAbilityController : MonoBehaviour
         {
             // Example: seven purchases give 1 - 0.7 = 0.3, so 30 percent of the cooldown remains.
             // From nine purchases on, the factor stays at 0.1.
-            float percentOfOrginal = 1 - (reducedCooldownCount * .1f);
-            if (percentOfOrginal < .1f)
+            float percentOfOriginal = 1 - (reducedCooldownCount * .1f);
+            if (percentOfOriginal < .1f)
             {
-                percentOfOrginal = .1f;
+                percentOfOriginal = .1f;
             }
-            return timeToReturn * percentOfOrginal;
+            return timeToReturn * percentOfOriginal;
         }
         else
         {
@@ -1022,7 +1022,7 @@ public class PlayerAbilityController : MonoBehaviour
 
     }
 
-    public void setControlllerAimObject(Vector3 aim)
+    public void setControllerAimObject(Vector3 aim)
     {
         aimObject.transform.up = aim;
     }

@@ -29,7 +29,7 @@ public class SteamStatsManager : MonoBehaviour
 
     private const string fiftyKScore = "SCORE_50_K";
     private const string hundredKScore = "SCORE_100_K";
-    private const string threeHunredKScore = "SCORE_300_K";
+    private const string threeHundredKScore = "SCORE_300_K";
 
     private const string tenHealth = "TEN_HEALTH";
     private const string fiveDamage = "FIVE_DAMAGE";
@@ -124,7 +124,7 @@ public class SteamStatsManager : MonoBehaviour
         }
 
         if (score >= 300000 && !has300KScore) {
-            SteamUserStats.SetAchievement(threeHunredKScore);
+            SteamUserStats.SetAchievement(threeHundredKScore);
             has300KScore = true;
             SteamUserStats.StoreStats();
         }
@@ -241,7 +241,7 @@ public class SteamStatsManager : MonoBehaviour
 
         SteamUserStats.GetAchievement(fiftyKScore, out has50KScore);
         SteamUserStats.GetAchievement(hundredKScore, out has100KScore);
-        SteamUserStats.GetAchievement(threeHunredKScore, out has300KScore);
+        SteamUserStats.GetAchievement(threeHundredKScore, out has300KScore);
 
         SteamUserStats.GetAchievement(tenHealth, out hasTenHealth);
         SteamUserStats.GetAchievement(fiveDamage, out hasFiveDamage);
