@@ -874,21 +874,21 @@ public class EnemyManager : MonoBehaviour
             case Side.Top:
                 // A top sentry pairs with one at the bottom edge, y = -11, at a random x within
                 // ±16.
-                var posthree = new Vector3(UnityEngine.Random.Range(-16f, 16f), -11f, 0);
-                Instantiate(prefabManager.shieldedSentry, posthree, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Bottom);
+                var bottomPosition = new Vector3(UnityEngine.Random.Range(-16f, 16f), -11f, 0);
+                Instantiate(prefabManager.shieldedSentry, bottomPosition, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Bottom);
                 break;
             case Side.Bottom:
-                var pos = new Vector3(UnityEngine.Random.Range(-16f, 16f), 11f, 0);
-                Instantiate(prefabManager.shieldedSentry, pos, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Top);
+                var topPosition = new Vector3(UnityEngine.Random.Range(-16f, 16f), 11f, 0);
+                Instantiate(prefabManager.shieldedSentry, topPosition, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Top);
                 break;
             case Side.Left:
                 // No z value is given, so the two-argument Vector3 constructor sets z to 0.
-                var pos1 = new Vector3(18f, UnityEngine.Random.Range(-8f, 8f));
-                Instantiate(prefabManager.shieldedSentry, pos1, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Right);
+                var rightPosition = new Vector3(18f, UnityEngine.Random.Range(-8f, 8f));
+                Instantiate(prefabManager.shieldedSentry, rightPosition, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Right);
                 break;
             case Side.Right:
-                var pos2 = new Vector3(-18f, UnityEngine.Random.Range(-8f, 8f));
-                Instantiate(prefabManager.shieldedSentry, pos2, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Left);
+                var leftPosition = new Vector3(-18f, UnityEngine.Random.Range(-8f, 8f));
+                Instantiate(prefabManager.shieldedSentry, leftPosition, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Left);
                 break;
             default:
                 break;
@@ -972,20 +972,20 @@ public class EnemyManager : MonoBehaviour
         switch (rand)
         {
             case 0:
-                var posthree = new Vector3(UnityEngine.Random.Range(-16f, 16f), -11f, 0);
-                Instantiate(prefabManager.sentryShooter, posthree, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Bottom);
+                var bottomPosition = new Vector3(UnityEngine.Random.Range(-16f, 16f), -11f, 0);
+                Instantiate(prefabManager.sentryShooter, bottomPosition, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Bottom);
                 break;
             case 1:
-                var poshee = new Vector3(UnityEngine.Random.Range(-16f, 16f), 11f, 0);
-                Instantiate(prefabManager.sentryShooter, poshee, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Top);
+                var topPosition = new Vector3(UnityEngine.Random.Range(-16f, 16f), 11f, 0);
+                Instantiate(prefabManager.sentryShooter, topPosition, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Top);
                 break;
             case 2:
-                var pos = new Vector3(18f, UnityEngine.Random.Range(-8f, 8f));
-                Instantiate(prefabManager.sentryShooter, pos, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Right);
+                var rightPosition = new Vector3(18f, UnityEngine.Random.Range(-8f, 8f));
+                Instantiate(prefabManager.sentryShooter, rightPosition, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Right);
                 break;
             case 3:
-                var pos1 = new Vector3(-18f, UnityEngine.Random.Range(-8f, 8f));
-                Instantiate(prefabManager.sentryShooter, pos1, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Left);
+                var leftPosition = new Vector3(-18f, UnityEngine.Random.Range(-8f, 8f));
+                Instantiate(prefabManager.sentryShooter, leftPosition, Quaternion.identity).GetComponent<EnemyGuardMovement>().setSpawnSide(Side.Left);
                 break;
         }
     }
@@ -1709,10 +1709,10 @@ public class EnemyManager : MonoBehaviour
     {
         // Homers come from a pool. Position is set before SetActive, so the object is at its spawn
         // point when enabled, and spawned() runs once it is active.
-        GameObject Obj = prefabManager.getHomer();
-        Obj.transform.position = position;
-        Obj.SetActive(true);
-        Obj.GetComponent<HomingBombController>().spawned();
+        GameObject homer = prefabManager.getHomer();
+        homer.transform.position = position;
+        homer.SetActive(true);
+        homer.GetComponent<HomingBombController>().spawned();
     }
 
     private void spawnSuperHomerAtSpecificPosition(Vector3 position)
