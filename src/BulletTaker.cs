@@ -149,8 +149,7 @@ public class BulletTaker : MonoBehaviour
         {
             // Bosses take the player's buffed damage as a normal hit with the player as the
             // source. Other targets die outright.
-            int temp = playerAbilityController.getDamageWithBuff();
-            doDamage(temp, ClassManager.instance.player);
+            doDamage(playerAbilityController.getDamageWithBuff(), ClassManager.instance.player);
         }
         else
         {
@@ -322,7 +321,7 @@ public class BulletTaker : MonoBehaviour
         // moneyDropChance of 25 gives a 25% drop.
         if(Random.Range(1, 101) <= playerAbilityController.moneyDropChance)
         {
-            GameObject temp = Instantiate(prefabManager.coin, transform.position, Quaternion.identity);
+            Instantiate(prefabManager.coin, transform.position, Quaternion.identity);
         }
     }
 

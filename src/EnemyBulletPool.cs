@@ -51,14 +51,14 @@ public class EnemyBulletPool : MonoBehaviour
 
     private void initBullets() {
         for (int i = 0; i < maxBulletCount; i++) {
-            GameObject bullet = Instantiate(prefabManager.enemyBullet, bulletStorage, Quaternion.identity) as GameObject;
+            GameObject bullet = Instantiate(prefabManager.enemyBullet, bulletStorage, Quaternion.identity);
             bullets.Add(bullet);
             bullet.SetActive(false);
         }
     }
 
     private GameObject getNewBullet() {
-        GameObject bullet = Instantiate(prefabManager.enemyBullet, bulletStorage, Quaternion.identity) as GameObject;
+        GameObject bullet = Instantiate(prefabManager.enemyBullet, bulletStorage, Quaternion.identity);
         bullets.Add(bullet);
         bullet.SetActive(false);
         return bullet;

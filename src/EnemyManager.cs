@@ -1627,13 +1627,13 @@ public class EnemyManager : MonoBehaviour
     private void spawnLeftDeadEye()
     {
         Vector3 spawnPosition = new Vector3(-16, UnityEngine.Random.Range(8, -8), 0);
-        GameObject obj = Instantiate(prefabManager.rightDeadEye, spawnPosition, Quaternion.identity);
+        Instantiate(prefabManager.rightDeadEye, spawnPosition, Quaternion.identity);
     }
 
     private void spawnRightDeadEye()
     {
         Vector3 spawnPosition = new Vector3(16, UnityEngine.Random.Range(8, -8), 0);
-        GameObject obj = Instantiate(prefabManager.leftDeadEye, spawnPosition, Quaternion.identity);
+        Instantiate(prefabManager.leftDeadEye, spawnPosition, Quaternion.identity);
     }
 
     //Waller
@@ -1717,26 +1717,26 @@ public class EnemyManager : MonoBehaviour
 
     private void spawnSuperHomerAtSpecificPosition(Vector3 position)
     {
-        GameObject Obj = Instantiate(prefabManager.superHomer, position, Quaternion.identity);
+        Instantiate(prefabManager.superHomer, position, Quaternion.identity);
     }
 
     //Wander
 
     private void spawnRandomWanderInPosition(Vector3 position)
     {
-        GameObject Obj = Instantiate(prefabManager.enemyWander, position, Quaternion.identity);
+        Instantiate(prefabManager.enemyWander, position, Quaternion.identity);
     }
 
     private void spawnShieldedWanderInPosition(Vector3 position)
     {
-        GameObject Obj = Instantiate(prefabManager.shieldedWanderEnemy, position, Quaternion.identity);
+        Instantiate(prefabManager.shieldedWanderEnemy, position, Quaternion.identity);
     }
 
     //Star
 
     private void spawnStarShooterInPosition(Vector3 position)
     {
-        GameObject Obj = Instantiate(prefabManager.starShooter, position, Quaternion.identity);
+        Instantiate(prefabManager.starShooter, position, Quaternion.identity);
     }
 
     // Sides

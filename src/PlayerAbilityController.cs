@@ -1009,8 +1009,7 @@ public class PlayerAbilityController : MonoBehaviour
 
     void setMouseAimObject()
     {
-        Vector3 mousePos = new Vector3();
-        mousePos = Input.mousePosition;
+        Vector3 mousePos = Input.mousePosition;
         // The z value is cleared before the conversion and again after it, so the aim direction
         // stays in the XY plane the bullets travel in.
         mousePos.z = 0;

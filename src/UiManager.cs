@@ -93,10 +93,10 @@ public class UiManager : MonoBehaviour
 
     private void calculateFps() {
         if (fpsText.gameObject.activeSelf) {
-            float current;
+            int current;
             // Derived from the last frame only, e.g. a 0.016 s frame gives 62.
             current = (int)(1f / Time.unscaledDeltaTime);
-            fpsText.text = ((int)current).ToString();
+            fpsText.text = current.ToString();
         }
     }
 
