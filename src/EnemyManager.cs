@@ -91,7 +91,7 @@ public class EnemyManager : MonoBehaviour
 
     void Awake()
     {
-        nextBossWave = WANDER_SIDE_GROUP;
+        nextBossWave = 10;
         patterns = new List<int>();
     }
 
