@@ -71,13 +71,13 @@ public class AsteroidManager : MonoBehaviour
         isIncreasedTemp = tempIncrease;
     }
 
-    public void increaseSpawnRateTenPercent()
+    public void increaseSpawnRateThirtyPercent()
     {
         //Multiply by 0.7
         secondsBetweenSpawns *= 0.7f;
     }
 
-    public void decreaseSpawnRateTenPercent()
+    public void decreaseSpawnRateThirtyPercent()
     {
         //Multiply by 1.3
         secondsBetweenSpawns *= 1.3f;

@@ -380,13 +380,13 @@ public class UpgradeAssetManager : MonoBehaviour
 
     private void applyAsteroidIncrease()
     {
-        asteroidManager.increaseSpawnRateTenPercent();
+        asteroidManager.increaseSpawnRateThirtyPercent();
         playerAbilityController.addUpgradeToList(asteroidIncrease);
     }
 
     private void applyAsteroidDecrease()
     {
-        asteroidManager.decreaseSpawnRateTenPercent();
+        asteroidManager.decreaseSpawnRateThirtyPercent();
         playerAbilityController.addUpgradeToList(asteroidDecrease);
     }
 
