@@ -99,9 +99,8 @@ public class ScoreManager : MonoBehaviour
 
     public void resetMultiplier()
     {
-        // Resets to 1 rather than startingMulti; the doubled flag survives, so the display may
-        // show 2.
-        multiplier = 1.0f;
+        // Resets to startingMulti; the doubled flag survives, so the display may show 2.
+        multiplier = startingMulti;
         uiManager.setMultiplierText(multiplierDoubled ? multiplier * 2 : multiplier);
     }
 
